@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ClearGameStates : UnityEngine.MonoBehaviour
+{
+	public virtual void Start()
+	{
+		PlayerPrefs.DeleteAll();
+	}
+}

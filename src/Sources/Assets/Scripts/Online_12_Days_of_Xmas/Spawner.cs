@@ -1,0 +1,41 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+
+[Serializable]
+public class Spawner : MonoBehaviour
+{
+	public GameObject prefab;
+
+	public float interval;
+
+	public int maxCount;
+
+	private GameObject[] spawns;
+
+	public Spawner()
+	{
+		maxCount = 1;
+	}
+
+	public virtual void Start()
+	{
+		spawns = new GameObject[maxCount];
+		interval = Mathf.Max(0.1f, interval);
+		Invoke("Spawn", interval);
+	}
+
+	public virtual void Spawn()
+	{
+		int i = 0;
+		for (int length = spawns.Length; i < length; i++)
+		{
+			if (!spawns[i])
+			{
+				spawns[i] = (GameObject)UnityEngine.Object.Instantiate(prefab, base.transform.position, Quaternion.identity);
+				break;
+			}
+		}
+		Invoke("Spawn", interval);
+	}
+}
