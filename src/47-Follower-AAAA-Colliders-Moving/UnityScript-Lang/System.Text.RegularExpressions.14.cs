@@ -5,6 +5,21 @@ public class ActorBase : UnityEngine.MonoBehaviour
 {
 	public bool status = false;
 
+	public virtual void Awake()
+	{
+		
+	}
+
+	public virtual void Update()
+	{
+		
+	}
+
+	public virtual void FixedUpdate()
+	{
+		
+	}
+
 	public virtual void OnDrawGizmos()
 	{
 		
@@ -13,5 +28,15 @@ public class ActorBase : UnityEngine.MonoBehaviour
 	public virtual void Act()
 	{
 		status = !status;
+	}
+
+	public virtual Vector3 GetPosDiff()
+	{
+		return Vector3.zero;
+	}
+
+	public virtual void Main()
+	{
+		
 	}
 }

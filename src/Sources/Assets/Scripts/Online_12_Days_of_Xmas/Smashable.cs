@@ -10,6 +10,18 @@ public class Smashable : MonoBehaviour
 
 	private bool spilled = false;
 
+	public virtual void Start()
+	{
+	}
+
+	public virtual void FixedUpdate()
+	{
+	}
+
+	public virtual void OnDrawGizmos()
+	{
+	}
+
 	public virtual void Smash()
 	{
 		if (canSmash)
