@@ -109,7 +109,7 @@ public static class Host {
 
 	// A new start: every object gone, time at 0, no input, no level, nothing played or drawn.
 	public static void Clear () {
-		foreach (GameObject go in objects) go.destroyed = true;
+		foreach (Object o in objects.SelectMany(g => g.components.Prepend<Object>(g))) o.destroyed = true;
 		objects.Clear(); invokes.Clear(); routines.Clear(); doomed.Clear(); errors.Clear();
 		now = levelLoadTime = 0;
 		frameCount = 0;
