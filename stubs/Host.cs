@@ -17,7 +17,7 @@ public static class Time {
 	public static float timeScale = 1;
 }
 
-public enum KeyCode { None, Escape, Return, Space, A, D, S, W }
+public enum KeyCode { None, Escape, Space }
 
 // The host sets the axes, the held buttons and keys; a press or a release counts as Down or Up for one frame.
 public static class Input {

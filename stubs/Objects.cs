@@ -44,8 +44,6 @@ public class Object {
 		copy.Copied();
 		return copy;
 	}
-
-	public override string ToString () => name;
 }
 
 public sealed class GameObject : Object {
@@ -54,8 +52,6 @@ public sealed class GameObject : Object {
 
 	public string tag = "Untagged";
 	public Transform transform { get; }
-
-	public GameObject () : this("New Game Object") {}
 
 	public GameObject (string name) {
 		this.name = name;

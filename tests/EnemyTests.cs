@@ -51,9 +51,12 @@ public class EnemyTests : Scene {
 		Assert.Equal(4, follower.transform.position.z, 1);
 		Assert.True(follower.animation.IsPlaying("run"));
 		P.transform.position = new Vector3(0, 0, -20);
-		Host.Run(2.8f);
-		Assert.True(follower.animation.IsPlaying("run"));
-		Host.Run(0.3f);
+		Host.Run(2.9f);
+		Assert.Equal(1.1f, follower.transform.position.z, 1);
+		Host.Run(0.2f);
+		Vector3 idle = follower.transform.position;
+		Host.Run(0.5f);
+		Assert.Equal(idle, follower.transform.position);
 		Assert.True(follower.animation.IsPlaying("idle"));
 		P.transform.position = follower.transform.position + new Vector3(0, 0.2f, -1);
 		Host.Frame();
@@ -190,6 +193,8 @@ public class EnemyTests : Scene {
 		Spawner spawner = Add("Spawner", 5, 5).AddComponent<Spawner>();
 		spawner.prefab = Gift();
 		spawner.maxCount = 2;
+		Host.Run(0.15f);
+		Assert.Single(GameObject.FindGameObjectsWithTag("Gift"));
 		Host.Run(0.5f);
 		GameObject[] gifts = GameObject.FindGameObjectsWithTag("Gift");
 		Assert.Equal(2, gifts.Length);
@@ -213,7 +218,7 @@ public class EnemyTests : Scene {
 		Host.Frame();
 		float drop = y - sinking.transform.position.y;
 		Host.Frame();
-		Assert.True(y - sinking.transform.position.y > drop * 2);
+		Assert.True(drop > 0.1f && y - sinking.transform.position.y > drop * 2);
 		Assert.Equal(0, sinking.transform.position.x);
 		Host.Run(0.5f);
 		Assert.False(sinking);
@@ -258,9 +263,9 @@ public class EnemyTests : Scene {
 		Assert.False(P.enabled || P.animation.IsPlaying("idle"));
 		to.gameObject.SendMessage("OnTriggerEnter", P.collider);
 		Assert.Equal(0, Vector3.Distance(new Vector3(9, 0, 5), P.transform.position), 4);
-		Host.Run(1.9f);
-		Assert.False(P.enabled);
-		Host.Run(0.2f);
+		Host.Run(1.4f);
+		Assert.False(P.enabled || to.enabled);
+		Host.Run(0.7f);
 		Assert.True(P.enabled && to.enabled);
 		Assert.True(P.animation.IsPlaying("idle"));
 	}

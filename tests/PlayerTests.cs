@@ -136,27 +136,22 @@ public class PlayerTests : Scene {
 		Assert.Equal(1, P.life);
 		Host.Run(2);
 		P.Hurt(0.3f);
-		P.Hurt(0.3f);
-		Assert.Equal(0.7f, P.life, 4);
-		Assert.Equal(1, Plays(P.clipHurt));
 		HashSet<bool> shown = new HashSet<bool>();
 		for (int i = 0; i < 10; i++, Host.Frame()) shown.Add(P.renderer.enabled);
 		Assert.Equal(2, shown.Count);
-		Host.Run(1);
+		Host.Run(0.7f);
+		P.Hurt(0.3f);
+		Assert.Equal(0.7f, P.life, 4);
+		Assert.Equal(1, Plays(P.clipHurt));
+		Host.Run(0.2f);
 		P.Hurt(0.3f);
 		P.Hurt(1);
 		Assert.Equal(0, P.life);
 		Assert.False(P.hasInput || P.gameObject.activeSelf);
 		Assert.Equal(1, Plays(P.clipDeath));
 		Assert.Equal(new Vector3(0, 0, 5), GameObject.FindGameObjectsWithTag("Stars")[0].transform.position);
-	}
-
-	[Fact]
-	public void CureAddsLifeUpToOne () {
-		Level1();
 		P.clipCure = new AudioClip();
-		P.life = 0.5f;
-		P.Cure(0.3f);
+		P.Cure(0.8f);
 		Assert.Equal(0.8f, P.life, 4);
 		P.Cure(0.3f);
 		Assert.Equal(1, P.life);
