@@ -185,6 +185,7 @@ public class LevelRulesTests : Scene {
 	public void ABobIsCountedNotKeptAndGetItemUsesOnlyWhatIsHeld () {
 		Level1();
 		Bag bag = Bag.instance;
+		bag.clipGet = new AudioClip();
 		bag.clipGetBob = new AudioClip();
 		bag.clipUse = new AudioClip();
 		Example.Enter("Bob");
@@ -198,6 +199,7 @@ public class LevelRulesTests : Scene {
 		Assert.Equal("Required item: Bob", Info);
 		Assert.Equal(-1, Mgr.GetBobs());
 		Assert.Equal(1, Plays(bag.clipGetBob));
+		Assert.Equal(1, Plays(bag.clipGet));
 		Assert.True(bag.GetItem("Key"));
 		Assert.Equal("Used item: Key", Info);
 		Assert.Equal(1, Plays(bag.clipUse));
@@ -211,12 +213,15 @@ public class LevelRulesTests : Scene {
 		Level1();
 		foreach (System.Type type in new[] { typeof(ItemBoots), typeof(ItemExtraLife), typeof(ItemHealth), typeof(ItemTime) })
 			Add(type.Name, 0, 9, typeof(BoxCollider), type);
+		ItemBoots boots = Example.objects["ItemBoots"].GetComponent<ItemBoots>();
+		boots.newJumpForce = 12;
+		boots.newSpeed = 8;
 		Host.Run(0.6f);
 		P.life = 0.5f;
 		float time = Mgr.time;
 		foreach (string name in new[] { "ItemBoots", "ItemExtraLife", "ItemHealth", "ItemTime" }) Example.Enter(name);
 		Host.Frame();
-		Assert.Equal(new[] { 10f, 6 }, new[] { P.jumpForce, P.speed });
+		Assert.Equal(new[] { 12f, 8 }, new[] { P.jumpForce, P.speed });
 		Assert.Equal(4, Mgr.extraLifes);
 		Assert.Equal(0.7f, P.life, 4);
 		Assert.Equal(time + 60 - 0.02f, Mgr.time, 3);

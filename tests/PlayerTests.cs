@@ -115,6 +115,8 @@ public class PlayerTests : Scene {
 		Hit(checkPoint, Vector3.up, CollisionFlags.Sides);
 		enemy.GetComponent<Smashable>().canSmash = false;
 		Hit(enemy, Vector3.up, CollisionFlags.Below);
+		Host.Frame();
+		Assert.Equal(0, P.transform.position.y);
 		enemy.GetComponent<Smashable>().canSmash = true;
 		Input.SetButton("Jump", true);
 		Host.Run(0.1f);
@@ -188,9 +190,11 @@ public class PlayerTests : Scene {
 		Level1();
 		Cam cam = Cam.instance;
 		Host.Run(5);
-		cam.SetTempTarget(Example.objects["Goal"].transform);
+		Controller.isGrounded = P.enabled = false;
+		cam.SetTempTarget(Example.Add("Lookout", new Vector3(12, 3, 0)).transform);
 		Host.Run(2.9f);
 		Assert.True(cam.transform.position.x > 10);
+		Assert.InRange(cam.transform.position.y, 4.9f, 5);
 		Host.Run(3);
 		Assert.True(cam.transform.position.x < 1);
 		Host.Run(3);
