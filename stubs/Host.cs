@@ -93,7 +93,7 @@ public static class Host {
 	internal static double now, levelLoadTime;
 	const double Epsilon = 1e-4;
 
-	public static int frameCount { get; private set; }
+	static int frameCount;
 
 	// What the scripts threw: the engine logs it and goes on with the frame.
 	public static readonly List<Exception> errors = new List<Exception>();
@@ -129,13 +129,13 @@ public static class Host {
 		Awake();
 		foreach (MonoBehaviour b in Behaviours().Where(b => b.awoken && !b.started && b.enabled && b.gameObject.activeInHierarchy).ToArray()) {
 			b.started = true;
-			Call(b, "Start", null, false);
+			Call(b, "Start");
 		}
 		if (Time.timeScale > 0) Send("FixedUpdate");
 		Send("Update");
 		foreach (Invoked i in invokes.Where(i => i.due <= now + Epsilon).OrderBy(i => i.due).ToArray()) {
 			invokes.Remove(i);
-			if (i.owner) Call(i.owner, i.method, null, false);
+			if (i.owner) Call(i.owner, i.method);
 		}
 		foreach (Routine r in routines.ToArray())
 			if (routines.Contains(r) && frameCount >= r.frame && r.due <= now + Epsilon) Step(r);
@@ -152,7 +152,7 @@ public static class Host {
 
 	// As the editor does: OnDrawGizmos on every behaviour of the scene.
 	public static void DrawGizmos () {
-		foreach (MonoBehaviour b in Behaviours().ToArray()) Call(b, "OnDrawGizmos", null, false);
+		foreach (MonoBehaviour b in Behaviours().ToArray()) Call(b, "OnDrawGizmos");
 	}
 
 	static IEnumerable<MonoBehaviour> Behaviours () => Scene().SelectMany(g => g.components.OfType<MonoBehaviour>());
@@ -165,19 +165,19 @@ public static class Host {
 		bool any = false;
 		foreach (MonoBehaviour b in among.Where(b => !b.awoken && b.gameObject.activeInHierarchy).ToArray()) {
 			any = b.awoken = true;
-			Call(b, "Awake", null, false);
+			Call(b, "Awake");
 		}
 		return any;
 	}
 
 	static void Send (string message) {
 		foreach (MonoBehaviour b in Behaviours().Where(b => b.started).ToArray())
-			if (b && b.enabled && b.gameObject.activeInHierarchy) Call(b, message, null, false);
+			if (b && b.enabled && b.gameObject.activeInHierarchy) Call(b, message);
 	}
 
 	// Calls the method of that name on the behaviour, as a message: an argument where it takes one
 	// (a number converted to its type), none where it takes none; an IEnumerator runs as a coroutine.
-	internal static bool Call (MonoBehaviour b, string name, object value, bool hasValue) {
+	internal static bool Call (MonoBehaviour b, string name, object value = null) {
 		if (!methods.TryGetValue((b.GetType(), name), out MethodInfo m)) {
 			for (Type t = b.GetType(); m == null && t != typeof(MonoBehaviour); t = t.BaseType)
 				m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
@@ -188,7 +188,7 @@ public static class Host {
 		if (parameters.Length == 1 && value is IConvertible && parameters[0].ParameterType.IsPrimitive)
 			value = Convert.ChangeType(value, parameters[0].ParameterType);
 		try {
-			if (m.Invoke(b, parameters.Length == 0 ? null : new[] { hasValue ? value : null }) is IEnumerator routine) StartCoroutine(b, routine);
+			if (m.Invoke(b, parameters.Length == 0 ? null : new[] { value }) is IEnumerator routine) StartCoroutine(b, routine);
 		}
 		catch (TargetInvocationException e) {
 			Log(e.InnerException);
@@ -236,7 +236,7 @@ public static class Host {
 			objects.Remove(go);
 		}
 		else if (target is Component c) {
-			if (c is MonoBehaviour b && b.awoken) Call(b, "OnDestroy", null, false);
+			if (c is MonoBehaviour b && b.awoken) Call(b, "OnDestroy");
 			c.gameObject.components.Remove(c);
 		}
 		target.destroyed = true;

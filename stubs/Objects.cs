@@ -102,16 +102,15 @@ public sealed class GameObject : Object {
 	public Animation animation => GetComponent<Animation>();
 	public GUIText guiText => GetComponent<GUIText>();
 
-	public void SendMessage (string methodName) { SendMessage(methodName, null, false, SendMessageOptions.RequireReceiver); }
-	public void SendMessage (string methodName, object value) { SendMessage(methodName, value, true, SendMessageOptions.RequireReceiver); }
-	public void SendMessage (string methodName, SendMessageOptions options) { SendMessage(methodName, null, false, options); }
-	public void SendMessage (string methodName, object value, SendMessageOptions options) { SendMessage(methodName, value, true, options); }
+	public void SendMessage (string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+	public void SendMessage (string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+	public void SendMessage (string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
-	void SendMessage (string methodName, object value, bool hasValue, SendMessageOptions options) {
+	public void SendMessage (string methodName, object value, SendMessageOptions options) {
 		if (!activeInHierarchy) return;
 		bool received = false;
 		foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToArray())
-			received |= Host.Call(b, methodName, value, hasValue);
+			received |= Host.Call(b, methodName, value);
 		if (!received && options == SendMessageOptions.RequireReceiver)
 			Console.Error.WriteLine("SendMessage " + methodName + " has no receiver!");
 	}
