@@ -76,12 +76,16 @@ public class PlayerTests : Scene {
 		Assert.True(panel.rigidbody.velocity.x > 0);
 	}
 
-	[Fact]
-	public void LandingSmashesAndBouncesSetsTheCheckpointAndRidesAMovingPlatform () {
+	static (GameObject, GameObject) EnemyAndCheckPoint () {
 		Level1();
-		GameObject enemy = Add("Enemy", 0, 3, typeof(BoxCollider), typeof(Smashable));
 		GameObject checkPoint = Add("CheckPoint", 3, 3, typeof(BoxCollider), typeof(Renderer));
 		checkPoint.tag = "CheckPoint";
+		return (Add("Enemy", 0, 3, typeof(BoxCollider), typeof(Smashable)), checkPoint);
+	}
+
+	[Fact]
+	public void LandingSmashesAndBouncesSetsTheCheckpointAndRidesAMovingPlatform () {
+		(GameObject enemy, GameObject checkPoint) = EnemyAndCheckPoint();
 		checkPoint.transform.localScale = new Vector3(2, 0.5f, 2);
 		Input.SetButton("Jump", true);
 		Hit(enemy, Vector3.up, CollisionFlags.Below);
@@ -106,10 +110,7 @@ public class PlayerTests : Scene {
 
 	[Fact]
 	public void NoSmashOrCheckpointWhileRisingFromTheSideOrWhenCanSmashIsFalse () {
-		Level1();
-		GameObject enemy = Add("Enemy", 0, 3, typeof(BoxCollider), typeof(Smashable));
-		GameObject checkPoint = Add("CheckPoint", 3, 3, typeof(BoxCollider), typeof(Renderer));
-		checkPoint.tag = "CheckPoint";
+		(GameObject enemy, GameObject checkPoint) = EnemyAndCheckPoint();
 		Hit(enemy, Vector3.right, CollisionFlags.Below);
 		Hit(enemy, Vector3.up, CollisionFlags.Sides);
 		Hit(checkPoint, Vector3.up, CollisionFlags.Sides);
