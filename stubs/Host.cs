@@ -98,7 +98,7 @@ public static class Host {
 	// What the scripts threw: the engine logs it and goes on with the frame.
 	public static readonly List<Exception> errors = new List<Exception>();
 
-	internal static IEnumerable<GameObject> Scene () => objects.Where(g => g);
+	internal static IEnumerable<GameObject> Scene () => objects;
 
 	// Takes a GameObject and its children out of the scene: a prefab, which Instantiate copies into it.
 	public static GameObject Prefab (GameObject go) {
