@@ -116,6 +116,7 @@ public struct Quaternion {
 
 public static class Mathf {
 	public const float PI = (float)Math.PI;
+	public const float Deg2Rad = PI * 2 / 360;
 
 	public static float Sin (float f) => (float)Math.Sin(f);
 	public static float Cos (float f) => (float)Math.Cos(f);

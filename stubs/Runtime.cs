@@ -34,12 +34,6 @@ public static class UnityBuiltins {
 namespace Boo.Lang.Runtime {
 
 public static class RuntimeServices {
-	public static string op_Addition (string lhs, string rhs) => lhs + rhs;
-
 	public static object Coerce (object value, Type toType) => toType.IsInstanceOfType(value) ? value : Convert.ChangeType(value, toType);
-
-	// Calls the operator method of that name on the operands' type, e.g. op_Addition for Vector3 + Vector3.
-	public static object InvokeBinaryOperator (string operatorName, object lhs, object rhs) =>
-		lhs.GetType().GetMethod(operatorName, new[] { lhs.GetType(), rhs.GetType() }).Invoke(null, new[] { lhs, rhs });
 }
 }

@@ -59,7 +59,7 @@ public class Bag : UnityEngine.MonoBehaviour
 
 				if ( mgr )
 				{
-					mgr.ShowInfo(textRescuedBob,(float)2);
+					mgr.ShowInfo(textRescuedBob,2);
 				}
 			}
 		}
@@ -69,7 +69,7 @@ public class Bag : UnityEngine.MonoBehaviour
 
 			if ( !silent && mgr )
 			{
-				mgr.ShowInfo(RuntimeServices.op_Addition(textGotItem, itemName),(float)2);
+				mgr.ShowInfo(textGotItem + itemName,2);
 			}
 		}
 	}
@@ -91,7 +91,7 @@ public class Bag : UnityEngine.MonoBehaviour
 			if ( (string)item == itemName )
 			{
 				if ( mgr )
-					mgr.ShowInfo(RuntimeServices.op_Addition(textUsedItem, itemName),(float)1);
+					mgr.ShowInfo(textUsedItem + itemName,1);
 
 				if ( clipUse )
 					UnityEngine.AudioSource.PlayClipAtPoint(clipUse,transform.position);
@@ -101,7 +101,7 @@ public class Bag : UnityEngine.MonoBehaviour
 		}
 
 		if ( mgr )
-			mgr.ShowInfo(RuntimeServices.op_Addition(textRequiredItem, itemName),(float)2);
+			mgr.ShowInfo(textRequiredItem + itemName,2);
 
 		return false;
 	}

@@ -18,7 +18,7 @@ public class ActivatorSwitch : ActivatorBase
 	public override void Start()
 	{
 		base.Start();
-		rends = ((Component)this).GetComponentsInChildren<Renderer>();
+		rends = GetComponentsInChildren<Renderer>();
 
 		if ( rends != null && rends.Length > 0 && rends[0] )
 		{
@@ -55,8 +55,6 @@ public class ActivatorSwitch : ActivatorBase
 
 		if ( rends != null )
 		{
-			Renderer[] rends = this.rends;
-
 			foreach ( Renderer r in rends )
 				r.sharedMaterial = disabledMat;
 		}
@@ -71,8 +69,6 @@ public class ActivatorSwitch : ActivatorBase
 	{
 		if ( rends != null && enabledMat )
 		{
-			Renderer[] rends = this.rends;
-
 			foreach ( Renderer r in rends )
 				r.sharedMaterial = enabledMat;
 		}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [System.Serializable]
 public class Cam : UnityEngine.MonoBehaviour
@@ -44,13 +43,13 @@ public class Cam : UnityEngine.MonoBehaviour
 
 	public virtual void Reset()
 	{
-		transform.position = target.position + new Vector3((float)0,height,-distance);
+		transform.position = target.position + new Vector3(0,height,-distance);
 	}
 
 	public virtual void FixedUpdate()
 	{
 		transform.position = new Vector3(transform.position.x + Mathf.Sin(Time.time * 60f) * shakingForce,transform.position.y,transform.position.z + Mathf.Sin(Time.time * 80f) * shakingForce);
-		shakingForce = Mathf.Max((float)0,shakingForce - Time.fixedDeltaTime);
+		shakingForce = Mathf.Max(0,shakingForce - Time.fixedDeltaTime);
 
 		UnityEngine.Transform currentTarget = !tempTarget ? target : tempTarget;
 
@@ -62,7 +61,7 @@ public class Cam : UnityEngine.MonoBehaviour
 		Vector3 average = currentTarget.position + currentTarget.transform.forward * advance - transform.forward * distance;
 		transform.position = Vector3.Lerp(transform.position,average,Time.fixedDeltaTime * speed);
 
-		if ( player && player.IsGrounded() || Mathf.Abs(transform.position.y - currentTarget.position.y) > height * (float)2 || tempTarget )
+		if ( player && player.IsGrounded() || Mathf.Abs(transform.position.y - currentTarget.position.y) > height * 2 || tempTarget )
 		{
 			transform.position = new Vector3(transform.position.x,Mathf.Lerp(y,currentTarget.position.y + height,Time.fixedDeltaTime * speed),transform.position.z);
 		}
@@ -76,7 +75,7 @@ public class Cam : UnityEngine.MonoBehaviour
 	{
 		tempTarget = t;
 		CancelInvoke();
-		Invoke("RestoreTarget",(float)3);
+		Invoke("RestoreTarget",3);
 	}
 
 	public virtual void RestoreTarget()
@@ -86,7 +85,7 @@ public class Cam : UnityEngine.MonoBehaviour
 
 	public virtual void SetAngle( float a )
 	{
-		angle = a % (float)360;
+		angle = a % 360;
 	}
 
 	public virtual void Shake()

@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [System.Serializable]
@@ -16,7 +15,7 @@ public class Credits : UnityEngine.MonoBehaviour
 
 	public virtual void Update()
 	{
-		transform.position = new Vector3(transform.position.x,transform.position.y + Time.deltaTime * 0.100000001f,transform.position.z);
+		transform.position = new Vector3(transform.position.x,transform.position.y + Time.deltaTime * 0.1f,transform.position.z);
 
 		if ( Time.timeSinceLevelLoad > 1 && Input.anyKey )
 		{

@@ -1,5 +1,4 @@
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
 
@@ -26,11 +25,11 @@ public class Exploder : Smashable
 
 	public override void Start()
 	{
-		((Component)explosion).gameObject.SetActive( false );
+		explosion.gameObject.SetActive( false );
 		rend = GetComponentsInChildren<Renderer>();
 		animation["idle"].layer = 0;
 		animation["run"].layer = 5;
-		animation["run"].speed = (float)2;
+		animation["run"].speed = 2;
 		animation["explode"].layer = 1;
 	}
 
@@ -44,7 +43,7 @@ public class Exploder : Smashable
 			Vector3 direction = Player.instance.transform.position - transform.position;
 			RaycastHit hit = new RaycastHit();
 
-			if ( Physics.Raycast((Vector3)RuntimeServices.InvokeBinaryOperator("op_Addition", transform.position, UnityRuntimeServices.GetProperty(((Component)this).collider, "center")),
+			if ( Physics.Raycast(transform.position + (Vector3)UnityRuntimeServices.GetProperty(collider, "center"),
 				direction, out hit, sightRadius) && hit.transform == Player.instance.transform )
 			{
 				aboutToExplode = true;
@@ -63,7 +62,7 @@ public class Exploder : Smashable
 
 	public override void OnDrawGizmos()
 	{
-		Gizmos.color = new Color(0.5f,(float)0,(float)0,0.3f);
+		Gizmos.color = new Color(0.5f,0,0,0.3f);
 		Gizmos.DrawWireSphere(transform.position,sightRadius);
 	}
 
@@ -90,7 +89,6 @@ public class Exploder : Smashable
 			return;
 
 		exploded = true;
-		Renderer[] rend = this.rend;
 
 		foreach ( Renderer renderer in rend )
 			renderer.enabled = false;
@@ -116,13 +114,13 @@ public class Exploder : Smashable
 				Player.instance.Hurt(damage);
 			}
 
-			if ( c != ((Component)this).collider )
+			if ( c != collider )
 			{
 				c.gameObject.SendMessage("Smash", SendMessageOptions.DontRequireReceiver);
 			}
 		}
 
-		((Component)this).collider.enabled = false;
+		collider.enabled = false;
 		Destroy(gameObject,explosion.maxEnergy);
 		SpillPresents();
 	}

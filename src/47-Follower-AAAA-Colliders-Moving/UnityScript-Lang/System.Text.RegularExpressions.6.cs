@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
 
@@ -30,13 +29,13 @@ public class Follower : Smashable
 		if ( lookAtPlayerOnStart )
 		{
 			Vector3 direction = player.transform.position - transform.position;
-			direction.y = (float)0;
+			direction.y = 0;
 			rigidbody.MoveRotation(Quaternion.LookRotation(direction));
 		}
 
 		animation["idle"].layer = 0;
 		animation["run"].layer = 5;
-		animation["run"].speed = (float)2;
+		animation["run"].speed = 2;
 	}
 
 	public override void FixedUpdate()
@@ -48,7 +47,7 @@ public class Follower : Smashable
 
 		RaycastHit hit = new RaycastHit();
 
-		if ( Physics.Raycast((Vector3)RuntimeServices.InvokeBinaryOperator("op_Addition", transform.position, UnityRuntimeServices.GetProperty(((Component)this).collider, "center")),
+		if ( Physics.Raycast(transform.position + (Vector3)UnityRuntimeServices.GetProperty(collider, "center"),
 			direction, out hit, sightRadius) && hit.transform == player.transform && !( Vector3.Angle(transform.forward, direction) >= sightAngle * 0.5f ) )
 		{
 			forgetTime = 3;
@@ -57,9 +56,9 @@ public class Follower : Smashable
 		if ( forgetTime > 0 )
 		{
 			forgetTime -= Time.deltaTime;
-			direction.y = (float)0;
+			direction.y = 0;
 			animation.CrossFade("run");
-			rigidbody.MoveRotation(Quaternion.Slerp(rigidbody.rotation, Quaternion.LookRotation(direction), Time.deltaTime * (float)10));
+			rigidbody.MoveRotation(Quaternion.Slerp(rigidbody.rotation, Quaternion.LookRotation(direction), Time.deltaTime * 10));
 			rigidbody.MovePosition(transform.position + direction.normalized * speed * Time.deltaTime);
 		}
 		else
@@ -95,10 +94,10 @@ public class Follower : Smashable
 
 	public override void OnDrawGizmos()
 	{
-		Gizmos.color = new Color((float)0,(float)0,(float)1,0.3f);
-		float angle = sightAngle * 0.5f * 0.0174532924f;
-		Gizmos.DrawRay((Vector3)RuntimeServices.InvokeBinaryOperator("op_Addition", transform.position, UnityRuntimeServices.GetProperty(collider, "center")), transform.TransformDirection(new Vector3(Mathf.Sin(angle), (float)0, Mathf.Cos(angle)) * sightRadius));
-		Gizmos.DrawRay((Vector3)RuntimeServices.InvokeBinaryOperator("op_Addition", transform.position, UnityRuntimeServices.GetProperty(collider, "center")), transform.TransformDirection(new Vector3(-Mathf.Sin(angle), (float)0, Mathf.Cos(angle)) * sightRadius));
-		Gizmos.DrawRay((Vector3)RuntimeServices.InvokeBinaryOperator("op_Addition", transform.position, UnityRuntimeServices.GetProperty(collider, "center")), transform.forward * sightRadius);
+		Gizmos.color = new Color(0,0,1,0.3f);
+		float angle = sightAngle * 0.5f * Mathf.Deg2Rad;
+		Gizmos.DrawRay(transform.position + (Vector3)UnityRuntimeServices.GetProperty(collider, "center"), transform.TransformDirection(new Vector3(Mathf.Sin(angle), 0, Mathf.Cos(angle)) * sightRadius));
+		Gizmos.DrawRay(transform.position + (Vector3)UnityRuntimeServices.GetProperty(collider, "center"), transform.TransformDirection(new Vector3(-Mathf.Sin(angle), 0, Mathf.Cos(angle)) * sightRadius));
+		Gizmos.DrawRay(transform.position + (Vector3)UnityRuntimeServices.GetProperty(collider, "center"), transform.forward * sightRadius);
 	}
 }

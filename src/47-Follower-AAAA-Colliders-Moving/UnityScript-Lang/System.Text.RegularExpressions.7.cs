@@ -24,9 +24,8 @@ public class Laser : UnityEngine.MonoBehaviour
 		if ( beam.gameObject.activeInHierarchy )
 		{
 			SetOccluder();
-			float y2 = Time.time * 360.0f % (float)360;
 			Vector3 localEulerAngles = beam.localEulerAngles;
-			localEulerAngles.y = y2;
+			localEulerAngles.y = Time.time * 360.0f % 360;
 			beam.localEulerAngles = localEulerAngles;
 		}
 	}
@@ -51,16 +50,14 @@ public class Laser : UnityEngine.MonoBehaviour
 		{
 			hit.transform.gameObject.SendMessage("Hurt", 1, SendMessageOptions.DontRequireReceiver);
 			hit.transform.gameObject.SendMessage("Smash", SendMessageOptions.DontRequireReceiver);
-			float y = hit.distance;
 			Vector3 localScale = beam.localScale;
-			localScale.y = y;
+			localScale.y = hit.distance;
 			beam.localScale = localScale;
 		}
 		else
 		{
-			float y = dist;
 			Vector3 localScale = beam.localScale;
-			localScale.y = y;
+			localScale.y = dist;
 			beam.localScale = localScale;
 		}
 	}

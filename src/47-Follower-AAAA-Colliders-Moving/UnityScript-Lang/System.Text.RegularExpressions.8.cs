@@ -28,7 +28,7 @@ public class ActivatorBase : UnityEngine.MonoBehaviour
 	{
 		if ( actor )
 		{
-			Gizmos.color = new Color((float)0,(float)1,(float)0,0.6f);
+			Gizmos.color = new Color(0,1,0,0.6f);
 			Gizmos.DrawLine(transform.position,actor.transform.position);
 		}
 	}

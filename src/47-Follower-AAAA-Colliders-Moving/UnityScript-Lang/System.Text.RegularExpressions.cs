@@ -1,5 +1,3 @@
-using Boo.Lang.Runtime;
-
 [System.Serializable]
 public class AutoDestroy : UnityEngine.MonoBehaviour
 {
