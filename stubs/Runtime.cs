@@ -25,10 +25,6 @@ public static class UnityRuntimeServices {
 	// A property read by name on the object's own type, as UnityScript's late binding does.
 	public static object GetProperty (object target, string name) => target.GetType().GetProperty(name).GetValue(target, null);
 }
-
-public static class UnityBuiltins {
-	public static int parseInt (int value) => value;
-}
 }
 
 namespace Boo.Lang.Runtime {

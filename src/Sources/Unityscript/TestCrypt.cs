@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class TestCrypt : MonoBehaviour
@@ -32,7 +31,7 @@ public class TestCrypt : MonoBehaviour
 		string text = string.Empty;
 		for (int i = 0; i < _orig.Length; i++)
 		{
-			text += new string((char)(UnityBuiltins.parseInt((int)_orig[i]) ^ UnityBuiltins.parseInt((int)_k[i % _k.Length])), 1);
+			text += new string((char)(_orig[i] ^ _k[i % _k.Length]), 1);
 		}
 		return text;
 	}
@@ -42,7 +41,7 @@ public class TestCrypt : MonoBehaviour
 		string text = string.Empty;
 		for (int i = 0; i < _enc.Length; i++)
 		{
-			text += new string((char)(UnityBuiltins.parseInt((int)_enc[i]) ^ UnityBuiltins.parseInt((int)_k[i % _k.Length])), 1);
+			text += new string((char)(_enc[i] ^ _k[i % _k.Length]), 1);
 		}
 		return text;
 	}

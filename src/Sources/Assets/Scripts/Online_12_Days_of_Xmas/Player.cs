@@ -66,12 +66,9 @@ public class Player : MonoBehaviour
 		cam = Cam.instance;
 		controller = (CharacterController)GetComponent(typeof(CharacterController));
 		rend = (Renderer)GetComponentInChildren(typeof(Renderer));
-		AnimationState animationState = base.animation["idle"];
-		animationState.layer = 0;
-		AnimationState animationState2 = base.animation["run"];
-		animationState2.layer = 0;
-		AnimationState animationState3 = base.animation["jump"];
-		animationState3.layer = 5;
+		base.animation["idle"].layer = 0;
+		base.animation["run"].layer = 0;
+		base.animation["jump"].layer = 5;
 	}
 
 	public virtual void Reset()
@@ -109,12 +106,8 @@ public class Player : MonoBehaviour
 		{
 			if (hasInput)
 			{
-				float axisRaw = Input.GetAxisRaw("Horizontal");
-				float num = 0f;
-				float axisRaw2 = Input.GetAxisRaw("Vertical");
-				Vector3 vector = new Vector3(axisRaw, num, axisRaw2).normalized;
-				float num2 = ((!controller.isGrounded) ? 1 : 10);
-				mov = Vector3.Lerp(mov, vector, Time.fixedDeltaTime * num2);
+				Vector3 input = new Vector3(Input.GetAxisRaw("Horizontal"), 0f, Input.GetAxisRaw("Vertical")).normalized;
+				mov = Vector3.Lerp(mov, input, Time.fixedDeltaTime * (controller.isGrounded ? 10 : 1));
 			}
 			else
 			{
@@ -125,14 +118,8 @@ public class Player : MonoBehaviour
 				if (mov.magnitude > 0.1f)
 				{
 					base.animation.CrossFade("run", 0.1f);
-					AnimationState animationState2 = base.animation["run"];
-					float magnitude = mov.magnitude;
-					animationState2.speed = magnitude * 2f;
-					Transform transform = this.transform;
-					Quaternion rotation = base.transform.rotation;
-					Quaternion rotation2 = Quaternion.LookRotation(mov);
-					float fixedDeltaTime = Time.fixedDeltaTime;
-					transform.rotation = Quaternion.Lerp(rotation, rotation2, fixedDeltaTime * 20f);
+					base.animation["run"].speed = mov.magnitude * 2f;
+					base.transform.rotation = Quaternion.Lerp(base.transform.rotation, Quaternion.LookRotation(mov), Time.fixedDeltaTime * 20f);
 				}
 				else
 				{
@@ -172,7 +159,7 @@ public class Player : MonoBehaviour
 				}
 				movingGround = null;
 			}
-			if ((bool)movingGround)
+			if (movingGround)
 			{
 				base.transform.position = base.transform.position + movingGround.GetPosDiff() * Time.deltaTime;
 			}
@@ -183,13 +170,12 @@ public class Player : MonoBehaviour
 
 	public virtual void OnControllerColliderHit(ControllerColliderHit hit)
 	{
-		if ((bool)hit.rigidbody)
+		if (hit.rigidbody)
 		{
 			float a = motion.magnitude;
 			hit.rigidbody.AddForce(Vector3.Scale(hit.normal, new Vector3(-a * 15f, -a, -a * 15f)));
 		}
-		GameObject gameObject = hit.gameObject;
-		gameObject.SendMessage("DoAction", this, SendMessageOptions.DontRequireReceiver);
+		hit.gameObject.SendMessage("DoAction", this, SendMessageOptions.DontRequireReceiver);
 		if (!(vy < 0f) || (controller.collisionFlags & CollisionFlags.Below) == 0)
 		{
 			return;
@@ -197,7 +183,7 @@ public class Player : MonoBehaviour
 		if (Vector3.Dot(hit.normal, Vector3.up) > 0.75f)
 		{
 			Smashable smashable = (Smashable)hit.gameObject.GetComponent(typeof(Smashable));
-			if ((bool)smashable && smashable.canSmash)
+			if (smashable && smashable.canSmash)
 			{
 				smashable.Smash();
 				jump = true;
@@ -209,15 +195,10 @@ public class Player : MonoBehaviour
 		}
 		if (hit.gameObject.CompareTag("CheckPoint"))
 		{
-			Bounds bounds = gameObject.renderer.bounds;
-			Vector3 vector = default(Vector3);
-			float y = bounds.size.y;
-			vector.x = 0f;
-			vector.y = y;
-			vector.z = 0f;
-			Manager.instance.SetCheckPoint(bounds.center + vector);
+			Bounds bounds = hit.gameObject.renderer.bounds;
+			Manager.instance.SetCheckPoint(bounds.center + new Vector3(0f, bounds.size.y, 0f));
 		}
-		movingGround = (ActorMoving)gameObject.GetComponent(typeof(ActorMoving));
+		movingGround = (ActorMoving)hit.gameObject.GetComponent(typeof(ActorMoving));
 	}
 
 	public virtual void Hurt(float dmg)
@@ -234,7 +215,7 @@ public class Player : MonoBehaviour
 				{
 					hasInput = false;
 					AudioSource.PlayClipAtPoint(clipDeath, base.transform.position);
-					if ((bool)prefabDeathStars)
+					if (prefabDeathStars)
 					{
 						Instantiate(prefabDeathStars, base.collider.bounds.center, Quaternion.identity);
 					}

@@ -32,7 +32,7 @@ public class PressAnyKey : MonoBehaviour
 		{
 			loading = true;
 			Invoke("LoadNextLevel", 2f);
-			if ((bool)audio)
+			if (audio)
 			{
 				audio.Play();
 			}

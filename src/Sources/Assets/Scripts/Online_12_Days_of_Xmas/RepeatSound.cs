@@ -24,7 +24,7 @@ public class RepeatSound : MonoBehaviour
 	public virtual void PlaySound()
 	{
 		Invoke("PlaySound", UnityEngine.Random.Range(interval - 1f, interval + 1f));
-		if ((bool)player && !(Vector3.Distance(base.transform.position, player.transform.position) >= 10f))
+		if (player && !(Vector3.Distance(base.transform.position, player.transform.position) >= 10f))
 		{
 			AudioSource.PlayClipAtPoint(clip, base.transform.position);
 		}

@@ -38,28 +38,20 @@ public class Smashable : MonoBehaviour
 			return;
 		}
 		spilled = true;
-		GameObject[] array = presents;
-		int num = array.Length;
-		for (int i = 0; i < num; i++)
+		foreach (GameObject present in presents)
 		{
-			GameObject gameObject = array[i];
-			if (!gameObject)
+			if (!present)
 			{
 				continue;
 			}
-			GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(gameObject, base.transform.position, base.transform.rotation);
-			if ((bool)gameObject2)
+			GameObject copy = (GameObject)UnityEngine.Object.Instantiate(present, base.transform.position, base.transform.rotation);
+			if (copy)
 			{
-				gameObject2.name = gameObject.name;
-				gameObject2.transform.localScale = base.transform.localScale;
-				Component[] componentsInChildren = gameObject2.GetComponentsInChildren(typeof(Rigidbody));
-				int i2 = 0;
-				Component[] array2 = componentsInChildren;
-				int num2 = array2.Length;
-				while (i2 < num2)
+				copy.name = present.name;
+				copy.transform.localScale = base.transform.localScale;
+				foreach (Rigidbody body in copy.GetComponentsInChildren(typeof(Rigidbody)))
 				{
-					((Rigidbody)array2[i2]).AddForce(UnityEngine.Random.insideUnitSphere + Vector3.up * 5f, ForceMode.VelocityChange);
-					i2++;
+					body.AddForce(UnityEngine.Random.insideUnitSphere + Vector3.up * 5f, ForceMode.VelocityChange);
 				}
 			}
 		}

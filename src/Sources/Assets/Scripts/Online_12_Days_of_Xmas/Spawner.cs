@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class Spawner : MonoBehaviour
@@ -27,8 +26,7 @@ public class Spawner : MonoBehaviour
 
 	public virtual void Spawn()
 	{
-		int i = 0;
-		for (int length = spawns.Length; i < length; i++)
+		for (int i = 0; i < spawns.Length; i++)
 		{
 			if (!spawns[i])
 			{

@@ -10,19 +10,16 @@ public class Teleporter : MonoBehaviour
 
 	public virtual IEnumerator OnTriggerEnter(Collider col)
 	{
-		if (enabled && (bool)destination && col == Player.instance.collider)
+		if (enabled && destination && col == Player.instance.collider)
 		{
-			if ((bool)audio)
+			if (audio)
 			{
 				audio.Play();
 			}
 			StartCoroutine(destination.TempDisable());
-			Vector3 position = col.transform.position;
 			Vector3 center = (Vector3)UnityRuntimeServices.GetProperty(col, "center");
-			Vector3 localPos = transform.InverseTransformPoint(position + center);
-			Vector3 targetValue = destination.transform.TransformPoint(localPos);
-			Vector3 center2 = (Vector3)UnityRuntimeServices.GetProperty(col, "center");
-			col.transform.position = targetValue - center2;
+			Vector3 localPos = transform.InverseTransformPoint(col.transform.position + center);
+			col.transform.position = destination.transform.TransformPoint(localPos) - center;
 			Player.instance.enabled = false;
 			Player.instance.animation.Stop();
 			yield return new WaitForSeconds(2f);
@@ -33,7 +30,7 @@ public class Teleporter : MonoBehaviour
 
 	public virtual void OnDrawGizmos()
 	{
-		if ((bool)destination)
+		if (destination)
 		{
 			Gizmos.color = new Color(0f, 0.75f, 1f, 0.3f);
 			Gizmos.DrawLine(base.transform.position, destination.transform.position);

@@ -17,15 +17,9 @@ public class Void : MonoBehaviour
 	public virtual void Awake()
 	{
 		collider.isTrigger = true;
-		GameObject[] array = GameObject.FindGameObjectsWithTag("Return");
-		int i = 0;
-		for (int length = array.Length; i < length; i++)
+		foreach (GameObject returner in GameObject.FindGameObjectsWithTag("Return"))
 		{
-			GameObject gameObject = array[i];
-			Vector3 position = array[i].transform.position;
-			object value = gameObject;
-			object[] item = new object[2] { position, array[i].transform.rotation };
-			returners.Add(value, item);
+			returners.Add(returner, new object[2] { returner.transform.position, returner.transform.rotation });
 		}
 	}
 
@@ -36,44 +30,42 @@ public class Void : MonoBehaviour
 
 	public virtual void Kill(Collider col)
 	{
-		if ((bool)clipFall)
+		if (clipFall)
 		{
 			AudioSource.PlayClipAtPoint(clipFall, col.transform.position);
 		}
-		GameObject gameObject = col.gameObject;
-		if (gameObject.tag == "Player")
+		GameObject go = col.gameObject;
+		if (go.tag == "Player")
 		{
-			gameObject.SendMessage("Hurt", 1, SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("Hurt", 1, SendMessageOptions.DontRequireReceiver);
 		}
-		else if (gameObject.tag == "Smashable" || gameObject.tag == "Enemy")
+		else if (go.tag == "Smashable" || go.tag == "Enemy")
 		{
-			gameObject.SendMessage("Smash", SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("Smash", SendMessageOptions.DontRequireReceiver);
 		}
-		else if (gameObject.tag == "Return" && returners.Contains(gameObject))
+		else if (go.tag == "Return" && returners.Contains(go))
 		{
-			StartCoroutine(RestoreObj(gameObject));
+			StartCoroutine(RestoreObj(go));
 		}
 	}
 
 	public virtual IEnumerator RestoreObj(GameObject _go)
 	{
-		if ((bool)_go.rigidbody)
+		if (_go.rigidbody)
 		{
-			object[] obj = (object[])returners[_go];
-			Vector3 targetValue = (Vector3)obj[0];
-			Quaternion targetValue2 = (Quaternion)obj[1];
+			object[] pose = (object[])returners[_go];
 			Rigidbody rigidbody = _go.rigidbody;
-			rigidbody.MovePosition(targetValue);
-			rigidbody.MoveRotation(targetValue2);
+			rigidbody.MovePosition((Vector3)pose[0]);
+			rigidbody.MoveRotation((Quaternion)pose[1]);
 			rigidbody.Sleep();
 			yield return new WaitForSeconds(Time.fixedDeltaTime);
 			rigidbody.WakeUp();
 		}
 		else
 		{
-			object[] obj2 = (object[])returners[_go];
-			_go.transform.position = (Vector3)obj2[0];
-			_go.transform.rotation = (Quaternion)obj2[1];
+			object[] pose = (object[])returners[_go];
+			_go.transform.position = (Vector3)pose[0];
+			_go.transform.rotation = (Quaternion)pose[1];
 		}
 	}
 }

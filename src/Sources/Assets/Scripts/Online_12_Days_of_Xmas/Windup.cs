@@ -23,11 +23,6 @@ public class Windup : MonoBehaviour
 
 	public virtual void LateUpdate()
 	{
-		Transform transform = t;
-		float num = speed;
-		float time = Time.time;
-		float x = num * time;
-		Quaternion rhs = Quaternion.Euler(x, 0f, 0f);
-		transform.localRotation = q * rhs;
+		t.localRotation = q * Quaternion.Euler(speed * Time.time, 0f, 0f);
 	}
 }
