@@ -38,9 +38,8 @@ public class LevelIntro : MonoBehaviour {
 			Vector3 namePos = guiLevelName.position;
 			namePos.x -= Time.deltaTime * speed;
 			guiLevelName.position = namePos;
-			var a = Mathf.Lerp(guiBackground.color.a, guiLevelName.position.x, Time.deltaTime * 4);
 			Color bgColor = guiBackground.color;
-			bgColor.a = a;
+			bgColor.a = Mathf.Lerp(guiBackground.color.a, guiLevelName.position.x, Time.deltaTime * 4);
 			guiBackground.color = bgColor;
 		}
 	}
