@@ -39,7 +39,7 @@ public class LevelIntro : MonoBehaviour {
 			namePos.x -= Time.deltaTime * speed;
 			guiLevelName.position = namePos;
 			Color bgColor = guiBackground.color;
-			bgColor.a = Mathf.Lerp(guiBackground.color.a, guiLevelName.position.x, Time.deltaTime * 4);
+			bgColor.a = Mathf.Lerp(bgColor.a, guiLevelName.position.x, Time.deltaTime * 4);
 			guiBackground.color = bgColor;
 		}
 	}
